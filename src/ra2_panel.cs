@@ -405,10 +405,10 @@ public class RA2Panel : Form
                 int cy = corners[i, 1];
                 int dx = dirs[i, 0];
                 int dy = dirs[i, 1];
-                g.DrawLine(brkPen, cx, cy - dy * 25, cx, cy);
-                g.DrawLine(brkPen, cx, cy, cx - dx * 25, cy);
-                g.DrawLine(brkPen, cx - dx * 8, cy - dy * 15, cx, cy - dy * 15);
-                g.DrawLine(brkPen, cx - dx * 8, cy, cx - dx * 8, cy - dy * 15);
+                g.DrawLine(brkPen, cx, cy + dy * 25, cx, cy);
+                g.DrawLine(brkPen, cx, cy, cx + dx * 25, cy);
+                g.DrawLine(brkPen, cx + dx * 8, cy + dy * 15, cx, cy + dy * 15);
+                g.DrawLine(brkPen, cx + dx * 8, cy, cx + dx * 8, cy + dy * 15);
             }
         }
 
