@@ -95,11 +95,15 @@ public class PanelTests
                 Path.Combine(dir, "ra2", "RegSetup.exe"));
             string log = Path.Combine(dir, "launched.log");
             Assert.False(ClickShowsFailure(0));
-            for (int waited = 0; waited < 30000 && !File.Exists(log); waited += 100)
+            // The tool runs on its own; wait a bounded time for its line.
+            string text = "";
+            for (int waited = 0; waited < 30000 && !text.Contains("RegSetup.exe"); waited += 100)
+            {
                 Thread.Sleep(100);
-            Thread.Sleep(200);
-            Assert.True(File.Exists(log), "the tool did not start");
-            Assert.Contains("RegSetup.exe", File.ReadAllText(log));
+                if (File.Exists(log))
+                    text = File.ReadAllText(log);
+            }
+            Assert.Contains("RegSetup.exe", text);
         });
     }
 
