@@ -116,31 +116,32 @@ public class PanelTests
         });
     }
 
-    static string ReadIniValue(string file, string key)
-    {
-        MethodInfo read = typeof(RA2Panel).GetMethod("ReadIniValue", BindingFlags.NonPublic | BindingFlags.Instance);
-        using (RA2Panel panel = new RA2Panel())
-            return (string)read.Invoke(panel, new object[] { file, "Paths", key });
-    }
-
     [Fact]
     public void OverrideReadIniValueRules()
     {
+        MethodInfo read = typeof(RA2Panel).GetMethod("ReadIniValue", BindingFlags.NonPublic | BindingFlags.Instance);
         string ini = Path.GetTempFileName();
-        try
+        using (RA2Panel panel = new RA2Panel())
         {
-            File.WriteAllText(ini, "Path0=before any header\n[Other]\nPath1=other section\n" +
-                "[PATHS]\n path0 = tools\\a=b.exe \nPath0=second\n[Paths]\nPath1=later section\nPath2=\n");
-            Assert.Equal(@"tools\a=b.exe", ReadIniValue(ini, "Path0"));
-            Assert.Equal("later section", ReadIniValue(ini, "Path1"));
-            Assert.Equal("", ReadIniValue(ini, "Path2"));
-            Assert.Null(ReadIniValue(ini, "Path3"));
+            Func<string, object> value = delegate(string key)
+            {
+                return read.Invoke(panel, new object[] { ini, "Paths", key });
+            };
+            try
+            {
+                File.WriteAllText(ini, "Path0=before any header\n[Other]\nPath1=other section\n" +
+                    "[PATHS]\n path0 = tools\\a=b.exe \nPath0=second\n[Paths]\nPath1=later section\nPath2=\n");
+                Assert.Equal(@"tools\a=b.exe", value("Path0"));
+                Assert.Equal("later section", value("Path1"));
+                Assert.Equal("", value("Path2"));
+                Assert.Null(value("Path3"));
+            }
+            finally
+            {
+                File.Delete(ini);
+            }
+            Assert.Null(value("Path0"));
         }
-        finally
-        {
-            File.Delete(ini);
-        }
-        Assert.Null(ReadIniValue(ini, "Path0"));
     }
 
     [Fact]
