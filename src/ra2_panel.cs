@@ -350,19 +350,19 @@ public class RA2Panel : Form
             // leaving gaps between hexagons.
             float hexW = hexSize * 1.732f;
             float hexH = hexSize * 1.5f;
-            float startX = hexW * 1.05f;
-            float startY = hexH * 1.05f;
+            float stepX = hexW * 1.05f;
+            float stepY = hexH * 1.05f;
 
             // Starting at -1 and going two past the last full cell lets hexagons that are partly
             // off the edges still be drawn.
-            for (int row = -1; row < h / startY + 2; row++)
+            for (int row = -1; row < h / stepY + 2; row++)
             {
-                for (int col = -1; col < w / startX + 2; col++)
+                for (int col = -1; col < w / stepX + 2; col++)
                 {
                     // Alternate rows shift by half a step to stagger them. C# gives row -1 a
                     // remainder of -1, so that row shifts left instead.
-                    float cx = col * startX + (row % 2) * (startX / 2f);
-                    float cy = row * startY;
+                    float cx = col * stepX + (row % 2) * (stepX / 2f);
+                    float cy = row * stepY;
                     PointF[] pts = new PointF[7];
                     for (int i = 0; i < 6; i++)
                     {
