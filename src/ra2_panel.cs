@@ -441,9 +441,9 @@ public class RA2Panel : Form
             g.DrawLine(pen, x1, y, x2, y);
         // Dot in center
         int cx = (x1 + x2) / 2;
-        using (SolidBrush diamBrush = new SolidBrush(Color.FromArgb(0, 200, 255)))
+        using (SolidBrush dotBrush = new SolidBrush(Color.FromArgb(0, 200, 255)))
         {
-            g.FillEllipse(diamBrush, cx - 3, y - 3, 6, 6);
+            g.FillEllipse(dotBrush, cx - 3, y - 3, 6, 6);
             using (Pen glow = new Pen(Color.FromArgb(40, 0, 180, 220), 4f))
                 g.DrawEllipse(glow, cx - 5, y - 5, 10, 10);
         }
